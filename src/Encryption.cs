@@ -38,8 +38,8 @@ namespace Security
 
             byte[] plainText = UTF8Encoding.UTF8.GetBytes(plainStr);
             ICryptoTransform transform = rijndaelCipher.CreateEncryptor();
-            byte[] CipherText = transform.TransformFinalBlock(plainText, 0, plainText.Length);
-            return Convert.ToBase64String(CipherText);
+            byte[] cipherText = transform.TransformFinalBlock(plainText, 0, plainText.Length);
+            return Convert.ToBase64String(cipherText);
         }
 
         public string Decrypt(string encryptedText, string completeEncodedKey, int keySize)
@@ -53,8 +53,8 @@ namespace Security
             rijndaelCipher.Key = Convert.FromBase64String(ASCIIEncoding.UTF8.GetString(Convert.FromBase64String(completeEncodedKey)).Split(',')[1]);
 
             ICryptoTransform transform = rijndaelCipher.CreateDecryptor();
-            byte[] plainText = Convert.FromBase64CharArray(encryptedText.ToCharArray(), 0, encryptedText.Length);
-            return ASCIIEncoding.UTF8.GetString(transform.TransformFinalBlock(plainText, 0, plainText.Length));
+            byte[] cipherText = Convert.FromBase64CharArray(encryptedText.ToCharArray(), 0, encryptedText.Length);
+            return ASCIIEncoding.UTF8.GetString(transform.TransformFinalBlock(cipherText, 0, cipherText.Length));
         }
     }
 }
